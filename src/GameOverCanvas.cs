@@ -1,0 +1,64 @@
+using UnityEngine;
+using TMPro;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Shows the result. On a win the score counts up from zero over duration seconds.
+/// </summary>
+public class GameOverCanvas : MonoBehaviour
+{
+    [SerializeField] private TextMeshProUGUI VictoryTitle;
+    [SerializeField] private Image ScoreStrip;
+    [SerializeField] private TextMeshProUGUI ScoreCounter;
+    [SerializeField] private float duration;
+    int score_;
+    float lerp = 0; bool count = false;
+    float score = 0;
+    SoundPlayer soundPlayer;
+    public void StartCounting()
+    {
+        // Reads the final total from ScorePopUp when counting starts.
+        score_ = ScorePopUp.scorePopUp.totalScore;
+        count = true;
+        soundPlayer.PlaySound("clap");
+
+    }
+    public void ResetScene()
+    {
+        // GameManager's static replay flag makes the reloaded scene start playing at once.
+        SceneManager.LoadScene(SceneManager.GetActiveScene().buildIndex);
+    }
+    void CountScore()
+    {
+        lerp += Time.deltaTime / duration;
+        // Lerp clamps at 1 and the cast truncates, so the count ends exactly at score_. For
+        // example, 150 over 2 s shows 75 after 1 s.
+        score = (int)(Mathf.Lerp(0, score_, lerp));
+        ScoreCounter.text = score.ToString();
+        ScoreStrip.fillAmount = score / score_;
+        if(score == score_)
+        {
+            count = false;
+        }
+    }
+    public void Lose()
+    {
+        ScoreStrip.gameObject.SetActive(false);
+        VictoryTitle.text = "شما برنده نشدید :D";
+        VictoryTitle.color = Color.red;
+        soundPlayer.PlaySound("fail");
+    }
+    void Start()
+    {
+        soundPlayer = GetComponent<SoundPlayer>();
+    }
+
+    void Update()
+    {
+        if (count)
+        {
+            CountScore();
+        }
+    }
+}
