@@ -171,6 +171,9 @@ public class GameManager : MonoBehaviour
             if (_w.flySpeed > 0)
                 foreach (Fly_3 fly in Flies)
                     fly.SetFlySpeed(_w.flySpeed);
+            if (_w.respawnSpeed > 0)
+                foreach (Fly_3 fly in Flies)
+                    fly.SetRespawnSpeed(_w.respawnSpeed);
             
             // Activates the next addFlies flies in list order.
             if (_w.addFlies > 0 && lastActiveFly < Flies.Count - 1)

@@ -18,8 +18,6 @@ public class GameOverCanvas : MonoBehaviour
     SoundPlayer soundPlayer;
     public void StartCounting()
     {
-        // Reads the final total from ScorePopUp when counting starts.
-        score_ = ScorePopUp.scorePopUp.totalScore;
         count = true;
         soundPlayer.PlaySound("clap");
 
@@ -31,6 +29,8 @@ public class GameOverCanvas : MonoBehaviour
     }
     void CountScore()
     {
+        // Reads the total from ScorePopUp each frame, so the winning swing's points, added after the game ends, count.
+        score_ = ScorePopUp.scorePopUp.totalScore;
         lerp += Time.deltaTime / duration;
         // Lerp clamps at 1 and the cast truncates, so the count ends exactly at score_. For
         // example, 150 over 2 s shows 75 after 1 s.
