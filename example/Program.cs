@@ -225,14 +225,19 @@ public static class Host
                 var box = o.GetComponent<BoxCollider2D>();
                 string life = box == null ? "" : !Engine.Objects.Contains(o) ? " destroyed," : box.enabled ? " alive," : " dead,";
                 var fly2 = o.GetComponent<Fly_2>();
-                string meat = fly2 == null ? "" : ", heading for meat " + typeof(Fly_2).GetField("meat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fly2);
-                foreach (var trigger in fly2 == null ? new string[0] : new[] { "Die", "Fadeout", "Revive" })
-                    if (o.GetComponent<Animator>().GetBool(trigger))
+                string more = "";
+                if (fly2 != null)
+                {
+                    more = ", heading for meat " + typeof(Fly_2).GetField("meat", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(fly2);
+                    // Fly_2's animator triggers only show.
+                    var a = o.GetComponent<Animator>();
+                    foreach (var trigger in new[] { "Die", "Fadeout", "Revive" }.Where(a.GetBool))
                     {
-                        o.GetComponent<Animator>().ResetTrigger(trigger);
-                        meat += ", " + trigger;
+                        a.ResetTrigger(trigger);
+                        more += ", " + trigger;
                     }
-                Console.WriteLine($"{o.name}:{life} at {Place(o.transform)}{meat}");
+                }
+                Console.WriteLine($"{o.name}:{life} at {Place(o.transform)}{more}");
             }
             return;
         }
