@@ -113,7 +113,6 @@ public static class Host
         });
 
         var swatter = Sounds(new GameObject("Swatter"), "Hit", "whoosh");
-        swatter.transform.position = World(700, 60);
         swatter.AddComponent<Animator>();
         var swatter2 = swatter.AddComponent<Swatter_2>().Set(new { Radius = 0.5f });
         swatter.AddComponent<SwatterAnimator>();
@@ -241,7 +240,8 @@ public static class Host
             }
             return;
         }
-        Console.WriteLine($"screen: {Visible()} | title {Shown(Text("Title"))} | timer {Text("Timer")} | score {Text("Score")}");
+        string visible = Visible();
+        Console.WriteLine($"screen: {visible} | title {Shown(Text("Title"))} | timer {Text("Timer")} | score {Text("Score")}");
         var popUp = Get<Animator>("ScorePopUp");
         if (popUp.GetBool("PopUp"))
         {
@@ -249,7 +249,7 @@ public static class Host
             var text = Get<TextMeshProUGUI>("PopUpText");
             Console.WriteLine($"pop-up {Shown(text.text)} {Hex(text.color)} at {Place(popUp.transform)}");
         }
-        if (Visible() == "GameOverMenu")
+        if (visible == "GameOverMenu")
         {
             var title = Get<TextMeshProUGUI>("VictoryTitle");
             var strip = Get<Image>("Strip");
