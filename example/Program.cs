@@ -96,7 +96,7 @@ public static class Host
         Label("Title", "شروع بازی").gameObject.AddComponent<ConvertToFarsi>();
 
         var colors = new[] { new Color(1, 0.3f, 0.3f), new Color(0.3f, 0.8f, 0.3f), new Color(0.3f, 0.5f, 1) };
-        Sounds(new GameObject("GameManager"), "beep", "ticktock", "timer").AddComponent<GameManager>().Set(new
+        Sounds(new GameObject("GameManager"), "beep", "ticktock", "timer", "music").AddComponent<GameManager>().Set(new
         {
             TimerText = Label("Timer", ""),
             Timer_ = 30f,
@@ -188,7 +188,7 @@ public static class Host
 
     static GameObject Sounds(GameObject owner, params string[] names)
     {
-        var sounds = names.Select(n => new Sound { Name = n, AudioClip = new AudioClip { name = n }, Volume = 1 }).ToList();
+        var sounds = names.Select(n => new Sound { Name = n, AudioClip = new AudioClip { name = n }, Volume = 1, PlayOnAwake = n == "music" }).ToList();
         owner.AddComponent<SoundPlayer>().Set(new { Sounds = sounds });
         return owner;
     }

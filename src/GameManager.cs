@@ -178,13 +178,13 @@ public class GameManager : MonoBehaviour
             // Activates the next addFlies flies in list order.
             if (_w.addFlies > 0 && lastActiveFly < Flies.Count - 1)
             {
-                for(int i = 0; i < _w.addFlies; i++)
+                for(int i = 0; i < _w.addFlies && lastActiveFly < Flies.Count - 1; i++)
                 {
                     lastActiveFly++;
                     Flies[lastActiveFly].StartFlying();
                 }
             }
-            for (int i = 0; i < lastActiveFly; i++)
+            for (int i = 0; i <= lastActiveFly; i++)
             {
                 Flies[i].Revive();
             }
@@ -207,7 +207,7 @@ public class GameManager : MonoBehaviour
         if (visualCounter == FlyVisuals.Count)
         {
             visualCounter = 0;
-            return FlyVisuals[visualCounter];
+            return FlyVisuals[visualCounter++];
         }
 
         return FlyVisuals[visualCounter++];
@@ -224,7 +224,7 @@ public class GameManager : MonoBehaviour
         else
         {
             flyState = 1;
-            return flyState;
+            return flyState++;
         }
     }
     void KillAllFlies()

@@ -43,6 +43,9 @@ public class SoundPlayer : MonoBehaviour
             sound.AudioSource.volume = sound.Volume;
             sound.AudioSource.clip = sound.AudioClip;
             sound.AudioSource.loop = sound.loop;
+            // The source was added after its awake, so the flag alone would never start it.
+            if (sound.PlayOnAwake)
+                sound.AudioSource.Play();
         }
     }
 }

@@ -66,7 +66,7 @@ public class GameTests
         Assert.Equal((true, false), (Fly(0).GetBool("Alive"), Fly(1).GetBool("Alive")));
         Assert.Equal((1f, 2f), (Fly(0).GetFloat("FlySpeed"), Fly(0).GetFloat("DieSpeed")));
         Do("click 300 225", "wait 1");
-        Assert.Equal((true, true), (Fly(1).GetBool("Alive"), Fly(0).GetBool("Revive")));
+        Assert.Equal((true, true, true), (Fly(1).GetBool("Alive"), Fly(0).GetBool("Revive"), Fly(1).GetBool("Revive")));
         Assert.Equal((1.5f, 2.5f), (Fly(1).GetFloat("FlySpeed"), Fly(2).GetFloat("DieSpeed")));
         // The second kill matches no wave's count: nothing changes.
         Do("click 345 225", "wait 1");
@@ -159,7 +159,7 @@ public class GameTests
         Assert.Equal(0, Played("beep"));
         Do("wait 0.2");
         sounds.StopSound("beep");
-        Assert.Equal((1, 1), (Played("beep"), Played("beep stops")));
+        Assert.Equal((1, 1, 1), (Played("beep"), Played("beep stops"), Played("music")));
     }
 
     [Fact]
