@@ -207,7 +207,6 @@ public class GameManager : MonoBehaviour
         if (visualCounter == FlyVisuals.Count)
         {
             visualCounter = 0;
-            return FlyVisuals[visualCounter++];
         }
 
         return FlyVisuals[visualCounter++];
