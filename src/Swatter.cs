@@ -8,17 +8,17 @@ public class Swatter : MonoBehaviour
     [SerializeField] float MonementSpeed = 0.1f;
 
  
-    Animator Ant;
+    Animator anim;
     void Start()
     {
-        Ant = GetComponent<Animator>();
+        anim = GetComponent<Animator>();
     }
 
     void Update()
     {
         if(Input.GetMouseButtonUp(0))
         {
-            Ant.SetTrigger("Hit");
+            anim.SetTrigger("Hit");
         }
         if(Input.GetMouseButton(0))
         {

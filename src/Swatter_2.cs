@@ -19,14 +19,14 @@ public class Swatter_2 : MonoBehaviour
 
     float t = 1;
  
-    Animator Ant;
+    Animator anim;
     public System.Action<int> OnHit;
     SoundPlayer soundPlayer;
     void Start()
     {
-        Ant = GetComponent<Animator>();
+        anim = GetComponent<Animator>();
         // Plays the hit animation at 1/MovementSpeed, e.g. 0.1 gives speed 10.
-        Ant.SetFloat("SwatterSpeed", 1 / MovementSpeed);
+        anim.SetFloat("SwatterSpeed", 1 / MovementSpeed);
         delay = Delay;
         soundPlayer = GetComponent<SoundPlayer>();
     }
@@ -44,7 +44,7 @@ public class Swatter_2 : MonoBehaviour
             StartRot = transform.rotation.eulerAngles.z; 
             // The integer overload gives a whole-degree end angle from 0 to 358.
             EndRot = Random.Range(0, 359);
-            Ant.SetTrigger("Hit");
+            anim.SetTrigger("Hit");
             delay = Delay;
         }
         if(t <= 1)
