@@ -12,7 +12,7 @@ public class GameOverCanvas : MonoBehaviour
     [SerializeField] private Image ScoreStrip;
     [SerializeField] private TextMeshProUGUI ScoreCounter;
     [SerializeField] private float duration;
-    int score_;
+    int totalScore;
     float lerp = 0; bool count = false;
     float score = 0;
     SoundPlayer soundPlayer;
@@ -30,14 +30,14 @@ public class GameOverCanvas : MonoBehaviour
     void CountScore()
     {
         // Reads the total from ScorePopUp each frame, so the winning swing's points, added after the game ends, count.
-        score_ = ScorePopUp.scorePopUp.totalScore;
+        totalScore = ScorePopUp.scorePopUp.totalScore;
         lerp += Time.deltaTime / duration;
-        // Lerp clamps at 1 and the cast truncates, so the count ends exactly at score_. For
+        // Lerp clamps at 1 and the cast truncates, so the count ends exactly at totalScore. For
         // example, 150 over 2 s shows 75 after 1 s.
-        score = (int)(Mathf.Lerp(0, score_, lerp));
+        score = (int)(Mathf.Lerp(0, totalScore, lerp));
         ScoreCounter.text = score.ToString();
-        ScoreStrip.fillAmount = score / score_;
-        if(score == score_)
+        ScoreStrip.fillAmount = score / totalScore;
+        if(score == totalScore)
         {
             count = false;
         }
