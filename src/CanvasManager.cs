@@ -36,7 +36,7 @@ public class CanvasManager : MonoBehaviour
         {
             // Only the canvas named by CurrentCanvas in the inspector starts visible and
             // clickable.
-            SetActiveCanvas(c.canvas, c.name == CurrentCanvas ? true : false);
+            SetActiveCanvas(c.canvas, c.name == CurrentCanvas);
         }
     }
 
