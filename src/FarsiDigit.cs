@@ -14,16 +14,15 @@ public static class FarsiDigit
     /// </summary>
     public static string fd(string s)
     {
-        string _s = s;
         foreach (KeyValuePair<char,char> item in EngToFarsi)
         {
-            if (_s.Contains(item.Key))
+            if (s.Contains(item.Key))
             {
-                _s = _s.Replace(item.Key, item.Value);
+                s = s.Replace(item.Key, item.Value);
             }
         }
 
-        return _s;
+        return s;
         
     }
     /// <summary>

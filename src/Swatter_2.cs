@@ -66,14 +66,11 @@ public class Swatter_2 : MonoBehaviour
         int _hits = 0;
         foreach (RaycastHit2D h in hit)
         {
-            Fly_3 _f;
-            
             if (h.transform.gameObject.layer == 6)
             {
                 Debug.DrawLine(h.centroid, h.point, Color.red, 5);
-                _f = h.transform.gameObject.GetComponent<Fly_3>();
                 // Every layer-6 object needs a Fly_3 component.
-                _f.Die();
+                h.transform.gameObject.GetComponent<Fly_3>().Die();
                 _hits++;
             }
         }   
